@@ -1,0 +1,91 @@
+using UnityEngine;
+
+public class CamControl : MonoBehaviour {
+	
+	public Transform roomCam;
+	public Transform calculatorCam;
+	public Transform projectorCam;
+	public float fovRoom = 30.0f;
+	public float fovProjector = 20.0f;
+	public float fovCalculator = 10.0f;
+	public float tweenTime = 1.0f;
+
+	/// <summary>
+	/// Starts true, so the camera is taken to begin on the projector view.
+	/// </summary>
+	private bool lookingProj = true;
+
+	public bool lookingAtProjector
+	{
+		get {return lookingProj;}
+	}
+
+	/// <summary>
+	/// Animated moves pass through the room view: a room leg, then a projector leg, each tweenTime
+	/// long.
+	/// </summary>
+	public void LookToProjector(bool instant) {
+		if (instant) {
+			// Removing running tweens keeps a move and its queued second leg from pulling the
+			// camera off the snapped view.
+			UnityEngine.Object.Destroy(this.gameObject.GetComponent<TweenPosition>());
+			UnityEngine.Object.Destroy(this.gameObject.GetComponent<TweenRotation>());
+			UnityEngine.Object.Destroy(this.gameObject.GetComponent<TweenFOV>());
+			this.camera.fov = this.fovProjector;
+			// Local values are copied, so the anchors must share this camera's parent space.
+			this.transform.localPosition = this.projectorCam.localPosition;
+			this.transform.localRotation = this.projectorCam.localRotation;
+
+			this.lookingProj = true;
+		} else if (!lookingProj){
+			this.lookingProj = true;
+			TweenFOV tween2 = TweenFOV.Begin(this.gameObject, this.tweenTime, this.fovRoom);
+			tween2.method = UITweener.Method.EaseInOut;
+			TweenPosition tween = TweenPosition.Begin(this.gameObject, this.tweenTime, this.roomCam.localPosition);
+			tween.method = UITweener.Method.EaseInOut;
+			TweenRotation tween1 = TweenRotation.Begin(this.gameObject, this.tweenTime, this.roomCam.localRotation);
+			tween1.method = UITweener.Method.EaseInOut;
+			// Chained on rotation because all three tweens share tweenTime and end together.
+			tween1.onFinished += delegate(UITweener t) {
+				TweenFOV tween2_1 = TweenFOV.Begin(this.gameObject, this.tweenTime, this.fovProjector);
+				tween2_1.method = UITweener.Method.EaseInOut;
+				TweenPosition tween_1 = TweenPosition.Begin(this.gameObject, this.tweenTime, this.projectorCam.localPosition);
+				tween_1.method = UITweener.Method.EaseInOut;
+				TweenRotation tween1_1 = TweenRotation.Begin(this.gameObject, this.tweenTime, this.projectorCam.localRotation);
+				tween1_1.method = UITweener.Method.EaseInOut;
+			};
+		}
+	}
+	
+	/// <summary>
+	/// Mirror of LookToProjector, targeting the calculator view.
+	/// </summary>
+	public void LookToCalculator(bool instant) {
+		if (instant) {
+			UnityEngine.Object.Destroy(this.gameObject.GetComponent<TweenPosition>());
+			UnityEngine.Object.Destroy(this.gameObject.GetComponent<TweenRotation>());
+			UnityEngine.Object.Destroy(this.gameObject.GetComponent<TweenFOV>());
+			this.camera.fov = this.fovCalculator;
+			this.transform.localPosition = this.calculatorCam.localPosition;
+			this.transform.localRotation = this.calculatorCam.localRotation;
+
+			this.lookingProj = false;
+		} else if (lookingProj){
+			this.lookingProj = false;
+			TweenFOV tween2 = TweenFOV.Begin(this.gameObject, this.tweenTime, this.fovRoom);
+			tween2.method = UITweener.Method.EaseInOut;
+			TweenPosition tween = TweenPosition.Begin(this.gameObject, this.tweenTime, this.roomCam.localPosition);
+			tween.method = UITweener.Method.EaseInOut;
+			TweenRotation tween1 = TweenRotation.Begin(this.gameObject, this.tweenTime, this.roomCam.localRotation);
+			tween1.method = UITweener.Method.EaseInOut;
+			tween1.onFinished += delegate(UITweener t) {
+				TweenFOV tween2_1 = TweenFOV.Begin(this.gameObject, this.tweenTime, this.fovCalculator);
+				tween2_1.method = UITweener.Method.EaseInOut;
+				TweenPosition tween_1 = TweenPosition.Begin(this.gameObject, this.tweenTime, this.calculatorCam.localPosition);
+				tween_1.method = UITweener.Method.EaseInOut;
+				TweenRotation tween1_1 = TweenRotation.Begin(this.gameObject, this.tweenTime, this.calculatorCam.localRotation);
+				tween1_1.method = UITweener.Method.EaseInOut;
+			};
+		}
+	}
+}

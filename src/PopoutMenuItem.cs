@@ -1,0 +1,7 @@
+using UnityEngine;
+using System;
+[Serializable]
+public class PopoutMenuItem {
+	public GameObject root;
+	public string function;
+}
