@@ -1,7 +1,5 @@
 using UnityEngine;
 
-public delegate void OnDialChange();
-public delegate void OnMarchantKeyPress(object sender, MarchantKeyEventArgs e);
 
 /// <summary>
 /// Facade over the Calculator model: every key handler changes the model first, then calls
