@@ -203,7 +203,7 @@ public static class Exhibit
 		slides.positionText = Add<UILabel>("Position", projectorUI.transform);
 
 		// The challenges: index card, punch card, timer, plates and the high-score view.
-		GameObject chGo = Obj("Challenge", null);
+		GameObject chGo = Obj("ChallengeControl", null);
 		Transform cht = chGo.transform;
 		ChallengeControl ch = chGo.AddComponent<ChallengeControl>();
 		ch.calc = calc;
@@ -337,8 +337,8 @@ public static class Exhibit
 		UIViewport viewport = Add<UIViewport>("ViewportCam", null);
 		viewport.gameObject.AddComponent<Camera>();
 		viewport.sourceCamera = cam;
-		viewport.topLeft = Obj("ViewportTopLeft", null, 2.5f, 1.55f, -1.05f).transform;
-		viewport.bottomRight = Obj("ViewportBottomRight", null, 2.5f, 1.45f, -0.95f).transform;
+		viewport.topLeft = Obj("ViewportTopLeft", null, 2.5f, 1.55f, -0.95f).transform;
+		viewport.bottomRight = Obj("ViewportBottomRight", null, 2.5f, 1.45f, -1.05f).transform;
 		Add<UITiledSprite>("Tiled", null);
 		TouchDraggable draggable = Add<TouchDraggable>("Draggable", null);
 		draggable.gameObject.AddComponent<Collider>();
@@ -437,8 +437,9 @@ public static class Exhibit
 		case "mouse":
 		case "axis":
 			bool mouse = a[0] == "mouse";
-			string[] names = mouse ? new[] { "Mouse X", "Mouse Y" } : new[] { a[1] };
-			for (int i = 0; i < names.Length; i++) Input.axes[names[i]] = F(a[i + (mouse ? 1 : 2)]);
+			string[] names = mouse ? new[] { "Mouse X", "Mouse Y" } : new[] { string.Join(" ", a, 1, a.Length - 3) };
+			Input.axes[names[0]] = F(a[mouse ? 1 : a.Length - 2]);
+			if (mouse) Input.axes[names[1]] = F(a[2]);
 			Input.mouseButton[0] = mouse;
 			Frames(F(a[a.Length - 1]));
 			Input.mouseButton[0] = false;
