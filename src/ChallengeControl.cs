@@ -376,6 +376,7 @@ public class ChallengeControl : MonoBehaviour {
             winPlate.gameObject.SetActive(false);
             losePlate.gameObject.SetActive(false);
             highScoreUI.gameObject.SetActive(true);
+            nameGroup.SetActive(victory);
 
             camControl.LookToProjector(false);
         };
