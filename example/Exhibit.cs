@@ -377,15 +377,15 @@ public static class Exhibit
 
 	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-	static Touch Finger(int id, string[] a, int at, TouchPhase phase)
+	static Touch Finger(string[] a, int at, TouchPhase phase)
 	{
-		return new Touch { fingerId = id, position = new Vector2(F(a[at]), F(a[at + 1])), deltaPosition = new Vector2(F(a[at + 2]), F(a[at + 3])), phase = phase };
+		return new Touch { position = new Vector2(F(a[at]), F(a[at + 1])), deltaPosition = new Vector2(F(a[at + 2]), F(a[at + 3])), phase = phase };
 	}
 
 	static Touch[] Fingers(string[] a, TouchPhase phase)
 	{
 		List<Touch> touches = new List<Touch>();
-		for (int at = 1; at + 3 < a.Length; at += 4) touches.Add(Finger(touches.Count, a, at, phase));
+		for (int at = 1; at + 3 < a.Length; at += 4) touches.Add(Finger(a, at, phase));
 		return touches.ToArray();
 	}
 
@@ -460,7 +460,7 @@ public static class Exhibit
 		case "drag":
 			go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 			if (a.Length > 5 && a[5] == "touch") {
-				Input.touches = new[] { Finger(0, new[] { "0", "0", a[2], a[3] }, 0, TouchPhase.Moved) };
+				Input.touches = new[] { Finger(new[] { "0", "0", a[2], a[3] }, 0, TouchPhase.Moved) };
 			} else {
 				Input.axes["Mouse X"] = F(a[2]);
 				Input.axes["Mouse Y"] = F(a[3]);

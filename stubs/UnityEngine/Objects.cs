@@ -54,8 +54,6 @@ namespace UnityEngine
 			}
 			return go;
 		}
-
-		public override string ToString() { return name; }
 	}
 
 	public class GameObject : Object
@@ -65,7 +63,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public Transform transform;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -152,7 +149,6 @@ namespace UnityEngine
 	{
 		public GameObject gameObject;
 		public Transform transform { get { return gameObject.transform; } }
-		public string tag { get { return gameObject.tag; } }
 		public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
 		public T[] GetComponentsInChildren<T>() where T : class { return GetComponentsInChildren<T>(false); }
 
