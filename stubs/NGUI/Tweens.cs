@@ -101,44 +101,36 @@ public class TweenColor : UITweener
 	}
 }
 
-public class TweenAlpha : UITweener
+/// <summary>A tween of one float, from its current value.</summary>
+public abstract class FloatTween : UITweener
 {
 	public float from, to;
-	protected override void Sample(float t) { GetComponent<UIPanel>().alpha = Mathf.Lerp(from, to, t); }
+	protected abstract float value { get; set; }
+	protected override void Sample(float t) { value = Mathf.Lerp(from, to, t); }
 
-	public static TweenAlpha Begin(GameObject go, float duration, float alpha)
+	protected static T Begin<T>(GameObject go, float duration, float to) where T : FloatTween, new()
 	{
-		TweenAlpha tween = Begin<TweenAlpha>(go, duration);
-		tween.from = go.GetComponent<UIPanel>().alpha;
-		tween.to = alpha;
+		T tween = Begin<T>(go, duration);
+		tween.from = tween.value;
+		tween.to = to;
 		return tween;
 	}
 }
 
-public class TweenFOV : UITweener
+public class TweenAlpha : FloatTween
 {
-	public float from, to;
-	protected override void Sample(float t) { camera.fov = Mathf.Lerp(from, to, t); }
-
-	public static TweenFOV Begin(GameObject go, float duration, float fov)
-	{
-		TweenFOV tween = Begin<TweenFOV>(go, duration);
-		tween.from = go.GetComponent<Camera>().fov;
-		tween.to = fov;
-		return tween;
-	}
+	protected override float value { get { return GetComponent<UIPanel>().alpha; } set { GetComponent<UIPanel>().alpha = value; } }
+	public static TweenAlpha Begin(GameObject go, float duration, float alpha) { return Begin<TweenAlpha>(go, duration, alpha); }
 }
 
-public class TweenVolume : UITweener
+public class TweenFOV : FloatTween
 {
-	public float from, to;
-	protected override void Sample(float t) { audio.volume = Mathf.Lerp(from, to, t); }
+	protected override float value { get { return camera.fov; } set { camera.fov = value; } }
+	public static TweenFOV Begin(GameObject go, float duration, float fov) { return Begin<TweenFOV>(go, duration, fov); }
+}
 
-	public static TweenVolume Begin(GameObject go, float duration, float volume)
-	{
-		TweenVolume tween = Begin<TweenVolume>(go, duration);
-		tween.from = go.GetComponent<AudioSource>().volume;
-		tween.to = volume;
-		return tween;
-	}
+public class TweenVolume : FloatTween
+{
+	protected override float value { get { return audio.volume; } set { audio.volume = value; } }
+	public static TweenVolume Begin(GameObject go, float duration, float volume) { return Begin<TweenVolume>(go, duration, volume); }
 }
