@@ -13,10 +13,13 @@ public static class Exhibit
 	public const float dt = 0.02f;
 	/// <summary>Turns on the calculator's test panel when level 2 is built.</summary>
 	public static bool testMode;
+	/// <summary>Builds the orbit camera with useMouse off, so the axes drive it.</summary>
+	public static bool axes;
 
 	public static void Main(string[] args)
 	{
 		testMode = Array.IndexOf(args, "--test") >= 0;
+		axes = Array.IndexOf(args, "--axes") >= 0;
 		Boot();
 		string line;
 		while ((line = Console.ReadLine()) != null) Run(line);
@@ -307,7 +310,7 @@ public static class Exhibit
 		orbit.AddComponent<Camera>();
 		FreeOrbitCam mouseOrbit = orbit.AddComponent<FreeOrbitCam>();
 		mouseOrbit.orbitTarget = ct;
-		mouseOrbit.useMouse = true;
+		mouseOrbit.useMouse = !axes;
 		GameObject touchOrbit = Obj("OrbitCamTouch", modes.orbitControl.transform, 0, 0.5f, -1);
 		touchOrbit.AddComponent<Camera>();
 		touchOrbit.AddComponent<FreeOrbitCamTouch>().orbitTarget = ct;

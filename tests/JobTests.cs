@@ -343,8 +343,13 @@ public class JobTests : Harness
 		Assert.True(At("OrbitCam").localEulerAngles.y > yaw);
 		Run("axis Mouse ScrollWheel -1 0.5");
 		Assert.Equal(4, At("OrbitCam").position.magnitude, 1);
-		Get<FreeOrbitCam>("OrbitCam").useMouse = false;
-		Run("axis Vertical -1 0.02");
+		Exhibit.axes = true;
+		try {
+			Load(2);
+		} finally {
+			Exhibit.axes = false;
+		}
+		Run("click FreePlay", "click Orbit", "axis Vertical -1 0.02");
 		Wait(1);
 		Assert.Equal(8, At("OrbitCam").localEulerAngles.x, 0);
 		Run("touch 100 100 2 0");
