@@ -23,6 +23,7 @@ public abstract class Harness : IDisposable
 	public void Dispose()
 	{
 		Console.SetOut(console);
+		Exhibit.testMode = Exhibit.axes = false;
 		File.Delete(PlayerPrefs.path);
 	}
 

@@ -202,11 +202,7 @@ public class JobTests : Harness
 	public void TestPanelShowsRegistersAndPressesKeys()
 	{
 		Exhibit.testMode = true;
-		try {
-			Load(2);
-		} finally {
-			Exhibit.testMode = false;
-		}
+		Load(2);
 		Engine.Frame(Exhibit.dt);
 		int keys = GUI.drawn.FindIndex(c => c.StartsWith("Area Controls")) + 11 + 9 * 10;
 		Assert.Equal("Button 7", GUI.drawn[keys + 2]);
@@ -344,11 +340,7 @@ public class JobTests : Harness
 		Run("axis Mouse ScrollWheel -1 0.5");
 		Assert.Equal(4, At("OrbitCam").position.magnitude, 1);
 		Exhibit.axes = true;
-		try {
-			Load(2);
-		} finally {
-			Exhibit.axes = false;
-		}
+		Load(2);
 		Run("click FreePlay", "click Orbit", "axis Vertical -1 0.02");
 		Wait(1);
 		Assert.Equal(8, At("OrbitCam").localEulerAngles.x, 0);
