@@ -382,7 +382,7 @@ public static class Exhibit
 
 	static Touch Finger(string[] a, int at, TouchPhase phase)
 	{
-		return new Touch { position = new Vector2(F(a[at]), F(a[at + 1])), deltaPosition = new Vector2(F(a[at + 2]), F(a[at + 3])), phase = phase };
+		return new Touch { position = new Vector2(F(a[at]), F(a[at + 1])), deltaPosition = new Vector2(F(a[at + 2]), F(a[at + 3])), phase = phase, fingerId = at / 4 };
 	}
 
 	static Touch[] Fingers(string[] a, TouchPhase phase)

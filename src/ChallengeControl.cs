@@ -83,7 +83,7 @@ public class ChallengeControl : MonoBehaviour {
 	void Update () {
         if (running)
         {
-            timer -= Time.deltaTime;
+            timer = Mathf.Max(timer - Time.deltaTime, 0);
 
             // For example, a timer of 125.7 gives minutes 2 and seconds 5, which shows as "2:05".
             int minutes = Mathf.FloorToInt(timer / 60);
@@ -429,8 +429,8 @@ public class ChallengeControl : MonoBehaviour {
         // Stopping first clears running, so timer is frozen before the score is read.
         StopChallenge();
 
-        // Elapsed seconds. For example, 120 - 37.5 gives 82.5. A time-out leaves timer at or below
-        // zero, so the score is at least 120.
+        // Elapsed seconds. For example, 120 - 37.5 gives 82.5. A time-out leaves timer at zero, so
+        // the score is 120.
         score = time - timer;
     }
 
@@ -446,7 +446,7 @@ public class ChallengeControl : MonoBehaviour {
 		while (total <= 0)
 		{
 			total = Random.Range(1,1000);
-			c += total;
+			c = total.ToString();
 
 			for (int j = Random.Range(1, maxTerms-1), i = 0; i < j; i++) {
 				bool subtract = Random.value > 0.5f; // Subtraction or Addition

@@ -86,10 +86,11 @@ public class FreeOrbitCam : MonoBehaviour {
         }
         else
         {
-            targetDistance += Input.GetAxis("Zoom") * zoomSpeed * Time.deltaTime;
+            targetDistance = Mathf.Clamp(targetDistance + Input.GetAxis("Zoom") * zoomSpeed * Time.deltaTime, minDistance, maxDistance);
 
-            xRot = Mathf.Repeat(xRot + xSensitivity * Input.GetAxis("Horizontal"), 360);
-            yRot = Mathf.Repeat(yRot + ySensitivity * -Input.GetAxis("Vertical"), 360);
+            // A held axis turns by the sensitivity in degrees a frame at 60 fps, at any frame rate.
+            xRot = Mathf.Repeat(xRot + xSensitivity * Input.GetAxis("Horizontal") * Time.deltaTime * 60, 360);
+            yRot = Mathf.Repeat(yRot + ySensitivity * -Input.GetAxis("Vertical") * Time.deltaTime * 60, 360);
 
             targetRot = Quaternion.Euler(new Vector3(yRot, xRot, 0.0f));
             // Rotation eases toward the target angles instead of snapping, giving axis input some

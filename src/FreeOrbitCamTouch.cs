@@ -37,6 +37,7 @@ public class FreeOrbitCamTouch : MonoBehaviour
 
 	int pinch1 = -1;
 	int pinch2 = -1;
+	int finger1, finger2;
 
 	float d;
 
@@ -79,6 +80,8 @@ public class FreeOrbitCamTouch : MonoBehaviour
 
 							pinch1 = i;
 							pinch2 = j;
+							finger1 = Input.touches[i].fingerId;
+							finger2 = Input.touches[j].fingerId;
 							lastPinchPos1 = Input.touches[i].position;
 							lastPinchPos2 = Input.touches[j].position;
 
@@ -91,15 +94,18 @@ public class FreeOrbitCamTouch : MonoBehaviour
 			}
 			else if (pinching) {
 				
-				if (Input.touchCount > 1) {
+				// The pinch's fingers are found by id, as a lifted finger shifts the others' indices.
+				pinch1 = TouchIndex(finger1);
+				pinch2 = TouchIndex(finger2);
+				if (pinch1 >= 0 && pinch2 >= 0) {
                     if (Input.touches[pinch1].phase == TouchPhase.Moved || Input.touches[pinch2].phase == TouchPhase.Moved)
                     {
-                        // When the spread grows, the distance shrinks by the pixels moved times
-                        // zoomSpeed. For example, 5 px per finger times 3 gives 30, which is
-                        // clamped at minDistance.
+                        // When the spread grows, the distance shrinks by the pixels moved as a share
+                        // of the screen height times zoomSpeed. For example, 5 px per finger on a
+                        // 768 px screen times 3 gives about 0.04.
                         if ((Input.touches[pinch2].position - Input.touches[pinch1].position).sqrMagnitude > (lastPinchPos2 - lastPinchPos1).sqrMagnitude)
                         {
-                            zoom = Input.touches[pinch1].deltaPosition.magnitude + Input.touches[pinch2].deltaPosition.magnitude;
+                            zoom = (Input.touches[pinch1].deltaPosition.magnitude + Input.touches[pinch2].deltaPosition.magnitude) / Screen.height;
 
                             targetDistance = Mathf.Clamp(targetDistance - (zoom * zoomSpeed), minDistance, maxDistance);
                             // distance eases toward targetDistance only on frames where the pinch
@@ -115,7 +121,7 @@ public class FreeOrbitCamTouch : MonoBehaviour
                         // A closing spread turns zoom negative and moves the camera away.
                         if ((Input.touches[pinch2].position - Input.touches[pinch1].position).sqrMagnitude < (lastPinchPos2 - lastPinchPos1).sqrMagnitude)
                         {
-                            zoom = Input.touches[pinch1].deltaPosition.magnitude + Input.touches[pinch2].deltaPosition.magnitude;
+                            zoom = (Input.touches[pinch1].deltaPosition.magnitude + Input.touches[pinch2].deltaPosition.magnitude) / Screen.height;
                             zoom = -zoom;
 
                             targetDistance = Mathf.Clamp(targetDistance - (zoom * zoomSpeed), minDistance, maxDistance);
@@ -177,6 +183,13 @@ public class FreeOrbitCamTouch : MonoBehaviour
 
         transform.position = orbitTarget.position + (transform.rotation * new Vector3(0, 0, -distance));
     }
+
+	int TouchIndex(int fingerId)
+	{
+		for (int i = 0; i < Input.touchCount; i++)
+			if (Input.touches[i].fingerId == fingerId) return i;
+		return -1;
+	}
 }
 
 /// <summary>
@@ -189,6 +202,13 @@ public class TouchPinch
     public Vector2 point2;
     Vector2 startPoint1;
     Vector2 startPoint2;
+
+    /// <summary>The pinch starts with its fingers at these points.</summary>
+    public TouchPinch(Vector2 point1, Vector2 point2)
+    {
+        this.point1 = startPoint1 = point1;
+        this.point2 = startPoint2 = point2;
+    }
 
     public float pinchAmount
     {

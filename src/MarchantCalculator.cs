@@ -182,6 +182,9 @@ public class MarchantCalculator : MonoBehaviour {
 
 		if (onUpperDialChange != null)
 			onUpperDialChange();
+
+		if (onKeyboardChange != null)
+			onKeyboardChange();
 	}
 
 	public void SwitchedAddClear() {

@@ -270,6 +270,9 @@ public class MarchantControlSwitch : MonoBehaviour {
 	 */
 	private void QuitChallenge() {
 		if(gameMode == 2) {
+			// A level still waiting for the camera is called off too.
+			StopAllCoroutines();
+			startingChallenge = false;
 			challengeControl.StopChallenge ();
 			calculator.ResetAllButtons();
 			calculator.ResetCarriage();

@@ -23,7 +23,7 @@ public class TutorialControl : MonoBehaviour
 	
 	private void Start()
 	{
-		// Subscribed once in Start, so every key press on the calculator is checked against the
+		// Subscribed once in Start, so every key press during the tutorial is checked against the
 		// current step's condition.
 		calculator.onKeyPress += OnCalculatorKeyPressed;
 		// Starts empty so ClearArrows can iterate before the first step is shown.
@@ -144,6 +144,8 @@ public class TutorialControl : MonoBehaviour
 	
 	void OnCalculatorKeyPressed(object sender, MarchantKeyEventArgs e)
 	{
+		// Only a running tutorial, whose panel is shown, checks its steps.
+		if(!tutorialPanel.gameObject.activeSelf) return;
 		MarchantCalculator calc = (MarchantCalculator)sender;
 		switch(tutorialSteps[currentStep].nextCondition.conditionType)
 		{

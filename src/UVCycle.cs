@@ -26,11 +26,10 @@ public class UVCycle : MonoBehaviour {
 		int v = currentTile / horizontalTiles;
 		int u = currentTile - (horizontalTiles * v);
 	
-		// Swaps the axes so the tiles are read down columns.
+		// Reads the tiles down columns instead, e.g. 2 down and tile 3 gives u = 1, v = 1.
 		if(vertical) {
-			int t = v;
-			v = u;
-			u = t;
+			u = currentTile / verticalTiles;
+			v = currentTile - (verticalTiles * u);
 		}
 		
 		mMaterial.mainTextureOffset = 

@@ -27,6 +27,11 @@ public class JobTests : Harness
 		Vector2 tile = beam.mainTextureOffset;
 		Engine.Frame(Exhibit.dt);
 		Assert.NotEqual(tile, beam.mainTextureOffset);
+		Get<UVCycle>("Beam").vertical = true;
+		for (int i = 0; i < 8; i++) {
+			Engine.Frame(Exhibit.dt);
+			Assert.InRange(beam.mainTextureOffset.y, 0, 0.5f);
+		}
 		Wait(5.1f);
 		Assert.Equal("2 / 3", Text("Position"));
 		Wait(5);
@@ -297,6 +302,12 @@ public class JobTests : Harness
 		Assert.Equal(0, Calc.MiddleDial);
 		Wait(2.1f);
 		Assert.True(Get<CamControl>("MainCamera").lookingAtProjector);
+		Run("click FreePlay");
+		Enter(50);
+		Run("click Add");
+		Enter(7);
+		Run("click Divide");
+		Assert.Equal(7, Calc.UpperDial);
 	}
 
 	[Fact]
@@ -341,13 +352,31 @@ public class JobTests : Harness
 		Assert.Equal(4, At("OrbitCam").position.magnitude, 1);
 		Exhibit.axes = true;
 		Load(2);
-		Run("click FreePlay", "click Orbit", "axis Vertical -1 0.02");
+		Run("click FreePlay", "click Orbit", "axis Zoom 1 2");
 		Wait(1);
-		Assert.Equal(8, At("OrbitCam").localEulerAngles.x, 0);
+		Assert.Equal(4, At("OrbitCam").position.magnitude, 2);
+		Input.axes["Vertical"] = -1;
+		for (int i = 0; i < 4; i++) Engine.Frame(0.005f);
+		Input.axes.Clear();
+		Wait(1);
+		Assert.Equal(9.6f, At("OrbitCam").localEulerAngles.x, 1);
 		Run("touch 100 100 2 0");
 		Assert.True(At("OrbitCamTouch").localEulerAngles.y > 15.9f);
 		Run("touch 100 100 -5 0 200 100 5 0", "touch 90 100 -5 0 210 100 5 0");
-		Assert.True(At("OrbitCamTouch").position.magnitude < 0.95f);
+		float near = At("OrbitCamTouch").position.magnitude;
+		Assert.InRange(near, 0.98f, 0.995f);
+		Engine.Frame(Exhibit.dt);
+		Input.touches = new[] { Finger(0, 500, 500, 0), Finger(1, 100, 100, -5), Finger(2, 200, 100, 5) };
+		Engine.Frame(Exhibit.dt);
+		Input.touches = new[] { Finger(1, 90, 100, -5), Finger(2, 210, 100, 5) };
+		Engine.Frame(Exhibit.dt);
+		Input.touches = new Touch[0];
+		Assert.True(At("OrbitCamTouch").position.magnitude < near);
+	}
+
+	static Touch Finger(int id, float x, float y, float dx)
+	{
+		return new Touch { fingerId = id, position = new Vector2(x, y), deltaPosition = new Vector2(dx, 0), phase = dx == 0 ? TouchPhase.Stationary : TouchPhase.Moved };
 	}
 
 	[Fact]

@@ -161,6 +161,12 @@ public class ExhibitRules : Harness
 		Assert.Contains("×", kinds[2]);
 		foreach (Match m in Regex.Matches(output.ToString(), @"answer is (-?\d+)"))
 			Assert.True(long.Parse(m.Groups[1].Value) > 0);
+		// This seed's first sum is 1 - 1, so the problem is rolled again.
+		typeof(UnityEngine.Random).GetField("rng", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new System.Random(146));
+		Call(ch, "GenerateProblem", 1);
+		long sum = 0;
+		foreach (string term in Text("Problem").Replace(" - ", " + -").Split(" + ")) sum += long.Parse(term);
+		Assert.EndsWith("answer is " + sum, output.ToString().TrimEnd());
 	}
 
 	[Fact]
@@ -176,6 +182,12 @@ public class ExhibitRules : Harness
 		Assert.False(Active("IndexCardUI"));
 		Assert.Equal(x, At("PunchCard").localPosition.x);
 		Assert.True(Get<CamControl>("MainCamera").lookingAtProjector);
+		Run("click BnLevel2", "click Quit");
+		Wait(2.5f);
+		Assert.False(Active("IndexCardUI"));
+		Run("click BnLevel2");
+		Wait(2.1f);
+		Assert.True(Active("IndexCardUI"));
 	}
 
 	[Fact]

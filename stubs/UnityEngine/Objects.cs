@@ -218,6 +218,8 @@ namespace UnityEngine
 			if (Engine.Step(co)) Engine.coroutines.Add(co);
 			return co;
 		}
+
+		public void StopAllCoroutines() { Engine.coroutines.RemoveAll(co => co.owner == this); }
 	}
 
 	public class Transform : Component
