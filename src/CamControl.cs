@@ -39,20 +39,20 @@ public class CamControl : MonoBehaviour {
 			this.lookingProj = true;
 		} else if (!lookingProj){
 			this.lookingProj = true;
-			TweenFOV tween2 = TweenFOV.Begin(this.gameObject, this.tweenTime, this.fovRoom);
-			tween2.method = UITweener.Method.EaseInOut;
-			TweenPosition tween = TweenPosition.Begin(this.gameObject, this.tweenTime, this.roomCam.localPosition);
-			tween.method = UITweener.Method.EaseInOut;
-			TweenRotation tween1 = TweenRotation.Begin(this.gameObject, this.tweenTime, this.roomCam.localRotation);
-			tween1.method = UITweener.Method.EaseInOut;
+			TweenFOV roomFov = TweenFOV.Begin(this.gameObject, this.tweenTime, this.fovRoom);
+			roomFov.method = UITweener.Method.EaseInOut;
+			TweenPosition roomPosition = TweenPosition.Begin(this.gameObject, this.tweenTime, this.roomCam.localPosition);
+			roomPosition.method = UITweener.Method.EaseInOut;
+			TweenRotation roomRotation = TweenRotation.Begin(this.gameObject, this.tweenTime, this.roomCam.localRotation);
+			roomRotation.method = UITweener.Method.EaseInOut;
 			// Chained on rotation because all three tweens share tweenTime and end together.
-			tween1.onFinished += delegate(UITweener t) {
-				TweenFOV tween2_1 = TweenFOV.Begin(this.gameObject, this.tweenTime, this.fovProjector);
-				tween2_1.method = UITweener.Method.EaseInOut;
-				TweenPosition tween_1 = TweenPosition.Begin(this.gameObject, this.tweenTime, this.projectorCam.localPosition);
-				tween_1.method = UITweener.Method.EaseInOut;
-				TweenRotation tween1_1 = TweenRotation.Begin(this.gameObject, this.tweenTime, this.projectorCam.localRotation);
-				tween1_1.method = UITweener.Method.EaseInOut;
+			roomRotation.onFinished += delegate(UITweener t) {
+				TweenFOV projectorFov = TweenFOV.Begin(this.gameObject, this.tweenTime, this.fovProjector);
+				projectorFov.method = UITweener.Method.EaseInOut;
+				TweenPosition projectorPosition = TweenPosition.Begin(this.gameObject, this.tweenTime, this.projectorCam.localPosition);
+				projectorPosition.method = UITweener.Method.EaseInOut;
+				TweenRotation projectorRotation = TweenRotation.Begin(this.gameObject, this.tweenTime, this.projectorCam.localRotation);
+				projectorRotation.method = UITweener.Method.EaseInOut;
 			};
 		}
 	}
@@ -72,19 +72,19 @@ public class CamControl : MonoBehaviour {
 			this.lookingProj = false;
 		} else if (lookingProj){
 			this.lookingProj = false;
-			TweenFOV tween2 = TweenFOV.Begin(this.gameObject, this.tweenTime, this.fovRoom);
-			tween2.method = UITweener.Method.EaseInOut;
-			TweenPosition tween = TweenPosition.Begin(this.gameObject, this.tweenTime, this.roomCam.localPosition);
-			tween.method = UITweener.Method.EaseInOut;
-			TweenRotation tween1 = TweenRotation.Begin(this.gameObject, this.tweenTime, this.roomCam.localRotation);
-			tween1.method = UITweener.Method.EaseInOut;
-			tween1.onFinished += delegate(UITweener t) {
-				TweenFOV tween2_1 = TweenFOV.Begin(this.gameObject, this.tweenTime, this.fovCalculator);
-				tween2_1.method = UITweener.Method.EaseInOut;
-				TweenPosition tween_1 = TweenPosition.Begin(this.gameObject, this.tweenTime, this.calculatorCam.localPosition);
-				tween_1.method = UITweener.Method.EaseInOut;
-				TweenRotation tween1_1 = TweenRotation.Begin(this.gameObject, this.tweenTime, this.calculatorCam.localRotation);
-				tween1_1.method = UITweener.Method.EaseInOut;
+			TweenFOV roomFov = TweenFOV.Begin(this.gameObject, this.tweenTime, this.fovRoom);
+			roomFov.method = UITweener.Method.EaseInOut;
+			TweenPosition roomPosition = TweenPosition.Begin(this.gameObject, this.tweenTime, this.roomCam.localPosition);
+			roomPosition.method = UITweener.Method.EaseInOut;
+			TweenRotation roomRotation = TweenRotation.Begin(this.gameObject, this.tweenTime, this.roomCam.localRotation);
+			roomRotation.method = UITweener.Method.EaseInOut;
+			roomRotation.onFinished += delegate(UITweener t) {
+				TweenFOV calculatorFov = TweenFOV.Begin(this.gameObject, this.tweenTime, this.fovCalculator);
+				calculatorFov.method = UITweener.Method.EaseInOut;
+				TweenPosition calculatorPosition = TweenPosition.Begin(this.gameObject, this.tweenTime, this.calculatorCam.localPosition);
+				calculatorPosition.method = UITweener.Method.EaseInOut;
+				TweenRotation calculatorRotation = TweenRotation.Begin(this.gameObject, this.tweenTime, this.calculatorCam.localRotation);
+				calculatorRotation.method = UITweener.Method.EaseInOut;
 			};
 		}
 	}
