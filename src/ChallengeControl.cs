@@ -420,9 +420,8 @@ public class ChallengeControl : MonoBehaviour {
 
         Debug.Log(Application.platform);
 
-        float height = Screen.height;
         // With a fixed height of 768, the plate always lands at y -384.
-        height = 768;
+        float height = 768;
         TweenPosition plateTween = TweenPosition.Begin(plate, 0.5f, new Vector3(0, height / -2, 0));
         plateTween.method = UITweener.Method.EaseInOut;
 
@@ -505,14 +504,14 @@ public class ChallengeControl : MonoBehaviour {
 			
 			// The divisor is below the dividend, so the quotient is at least 1. For example, 100 ÷
 			// 7 gives 14 r 2.
-			long denominator = Random.Range(2, 100000);
-			long divisor = Random.Range (2, (int)denominator);
+			long dividend = Random.Range(2, 100000);
+			long divisor = Random.Range (2, (int)dividend);
 
-			answer = denominator / divisor;
+			answer = dividend / divisor;
 			// The remainder is checked against the middle dial, and the quotient against the upper
 			// dial.
-			currentAnswerRemainder = denominator % divisor;
-			problemString = denominator + " ÷ " + divisor;
+			currentAnswerRemainder = dividend % divisor;
+			problemString = dividend + " ÷ " + divisor;
 		}
 
 		Debug.Log(problemString + " - answer is " + answer + " remainder " + currentAnswerRemainder);
@@ -538,9 +537,9 @@ public class ChallengeControl : MonoBehaviour {
             case 2:
                 // Level 2 gives multiplication about 80% of the time and otherwise a longer
                 // addition or subtraction.
-                bool games = Random.value > 0.2f;
+                bool multiplication = Random.value > 0.2f;
 		
-                if (games) {
+                if (multiplication) {
                     MultiplicationProblem();
                 }
                 else {
@@ -552,12 +551,12 @@ public class ChallengeControl : MonoBehaviour {
             case 3:
                 // Level 3 gives about 40% division, 40% multiplication and 20% addition or
                 // subtraction.
-                float total = Random.value;
+                float roll = Random.value;
 		
-                if (total > 0.6f) {
+                if (roll > 0.6f) {
                     DivisionProblem();
                 }
-                else if (total > 0.2f) {
+                else if (roll > 0.2f) {
                     MultiplicationProblem();
                 }
                 else {
