@@ -252,16 +252,16 @@ public class MarchantControlSwitch : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// dif is the zero-based challenge index: BnLevel1 passes 0 and BnLevel4 passes 3.
+	/// difficulty is the zero-based challenge index: BnLevel1 passes 0 and BnLevel4 passes 3.
 	/// </summary>
-	IEnumerator ChallengeStart(int dif) {
+	IEnumerator ChallengeStart(int difficulty) {
 		calculator.ResetAllButtons();
 		calculator.ResetCarriage();
 		startingChallenge = true;
 		// Waits two camera tween times so the camera has settled on the calculator before the
 		// challenge starts.
 		yield return new WaitForSeconds(cameraControl.tweenTime*2);
-		challengeControl.StartChallenge(dif);
+		challengeControl.StartChallenge(difficulty);
 		startingChallenge = false;
 	}
 

@@ -109,13 +109,11 @@ public class TutorialControl : MonoBehaviour
 			arrows[i] = Instantiate(arrowPrefab) as GameObject;
 			arrows[i].transform.parent = btmLeftAnchor;
 			
-			var point = Camera.main.WorldToScreenPoint(calculator.GetKey(keytype).transform.position);
-			
-			float ratio = (float)Screen.width / (float)Screen.height;
+			float ratio = (float)Screen.width / Screen.height;
 			
 			// The viewport point (0..1) is scaled to a virtual screen 768 tall; at 16:9 the width
 			// is Floor(768 * 1.777...) = 1365.
-			point = Camera.main.WorldToViewportPoint(calculator.GetKey(keytype).transform.position);
+			var point = Camera.main.WorldToViewportPoint(calculator.GetKey(keytype).transform.position);
 			point.x *= Mathf.Floor(768 * ratio);
 			point.y *= 768;
 			// Fixed depth puts the arrow in front of the UI plane under the bottom-left anchor.
@@ -196,10 +194,10 @@ public class TutorialControl : MonoBehaviour
 	private void ClearArrows()
 	{
 		// Runs once per arrow slot, so with no arrows the glow button is left as it is.
-		foreach(var end in arrows)
+		foreach(var arrow in arrows)
 		{
 			calculator.GetKey(MarchantKeyType.GlowButton).SetActive(false);
-			Destroy(end);
+			Destroy(arrow);
 		}
 	}
 }
