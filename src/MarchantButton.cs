@@ -9,8 +9,6 @@ public class MarchantButton : MonoBehaviour {
 	public byte number;
 	public string function;
 
-	public MarchantButton() {}
-
 	/// <summary>
 	/// A click-based version: the calculator acts on click, and a named function with no receiver
 	/// causes an error, since SendMessage is called without DontRequireReceiver.

@@ -27,9 +27,9 @@ public class MarchantCarriage : MonoBehaviour {
 		if (diffX != 0) {
 			// One click is played for each column crossed, e.g. a move of 0.048 with 0.016 spacing
 			// gives 3 clicks.
-			int loops = Mathf.RoundToInt(Mathf.Abs(diffX / shiftInterval));;
+			int loops = Mathf.RoundToInt(Mathf.Abs(diffX / shiftInterval));
 			StartCoroutine(PlaySound(loops));
-			TweenPosition tp = TweenPosition.Begin(gameObject,
+			TweenPosition.Begin(gameObject,
 			              (Mathf.Abs(diffX) / shiftInterval) * timePerShift, 
 			              newPosition);
 

@@ -119,8 +119,8 @@ public class ProjectorSlideControl : MonoBehaviour {
 			
 			// Prev and Next are disabled at the two ends; indices out of range are ignored without
 			// any change.
-			bnPrev.isEnabled = (slide == 0) ? false : true;
-			bnNext.isEnabled = (slide == slides.Length - 1) ? false : true;
+			bnPrev.isEnabled = slide != 0;
+			bnNext.isEnabled = slide != slides.Length - 1;
 		}
 	}
 	

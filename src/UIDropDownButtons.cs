@@ -40,12 +40,10 @@ public class UIDropDownButtons : MonoBehaviour {
         for (int i = 0; i < buttons.Length; ++i)
         {
             Vector3 pos = Vector3.zero;
-            float alpha = 0f;
 
             if (!mIsOpen)
             {
                 pos = new Vector3(0f, spacing + spacing * i, 0f);
-                alpha = 1f;
             }
 
             if (isAnimated)

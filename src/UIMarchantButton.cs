@@ -17,7 +17,7 @@ public class UIMarchantButton : MonoBehaviour
 	public bool optionCanBeNone = false;
 
 	public GameObject eventReceiver;
-	public UIMarchantButton.OnStateChange onStateChange;
+	public OnStateChange onStateChange;
 	/// <summary>
 	/// Function to call when activated.
 	/// </summary>

@@ -21,9 +21,9 @@ public class UIStretchToFill : MonoBehaviour {
 
 		float m = 1.0f;
 		if(wide) {
-			m = (float)Screen.height / mOriginalSize.y;
+			m = Screen.height / mOriginalSize.y;
 		} else {
-			m = (float)Screen.width/ mOriginalSize.x;
+			m = Screen.width/ mOriginalSize.x;
 		}
 
 		uiTex.cachedTransform.localScale = new Vector3(mOriginalSize.x*m, mOriginalSize.y*m);
@@ -36,9 +36,9 @@ public class UIStretchToFill : MonoBehaviour {
 	void Update () {
 		float m = 1.0f;
 		if(wide) {
-			m = (float)Screen.height / mOriginalSize.y;
+			m = Screen.height / mOriginalSize.y;
 		} else {
-			m = (float)Screen.width/ mOriginalSize.x;
+			m = Screen.width/ mOriginalSize.x;
 		}
 		uiTex.cachedTransform.localScale = new Vector3(mOriginalSize.x*m, mOriginalSize.y*m);
 	}
