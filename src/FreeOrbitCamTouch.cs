@@ -39,7 +39,7 @@ public class FreeOrbitCamTouch : MonoBehaviour
 	int pinch2 = -1;
 	int finger1, finger2;
 
-	float d;
+	float dot;
 
     private void Start()
     {
@@ -74,9 +74,9 @@ public class FreeOrbitCamTouch : MonoBehaviour
 						
 						// A still finger has a zero delta, so its dot product is 0 and it cannot
 						// start a pinch.
-						d = Vector2.Dot(Input.touches[i].deltaPosition.normalized, delta);
+						dot = Vector2.Dot(Input.touches[i].deltaPosition.normalized, delta);
 						
-						if (d < -0.8f || d > 0.8f) {
+						if (dot < -0.8f || dot > 0.8f) {
 
 							pinch1 = i;
 							pinch2 = j;
@@ -217,7 +217,7 @@ public class TouchPinch
             float a = (point2 - point1).magnitude;
             float b = (startPoint2 - startPoint1).magnitude;
 
-            if (a > b) return (point2 - point1).magnitude;
+            if (a > b) return a;
 
             return 0;
         }

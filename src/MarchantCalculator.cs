@@ -124,17 +124,17 @@ public class MarchantCalculator : MonoBehaviour {
 		if (testMode) {
 			for (int i = 0; i < keyboardDisplay.Length; ++i) {
 				if (keyboardDisplay[i] != keyboard[i]) {
-					keyboardDisplay[i] = Mathf.Lerp(keyboardDisplay[i], (float)keyboard[i], Time.deltaTime * testRollSpeed);
+					keyboardDisplay[i] = Mathf.Lerp(keyboardDisplay[i], keyboard[i], Time.deltaTime * testRollSpeed);
 				}
 			}
 			for (int i = 0; i < counterDisplay.Length; ++i) {
 				if (counterDisplay[i] != counter[i]) {
-					counterDisplay[i] = Mathf.Lerp(counterDisplay[i], (float)counter[i], Time.deltaTime * testRollSpeed);
+					counterDisplay[i] = Mathf.Lerp(counterDisplay[i], counter[i], Time.deltaTime * testRollSpeed);
 				}
 			}
 			for (int i = 0; i < accumDisplay.Length; ++i) {
 				if (accumDisplay[i] != accumulator[i]) {
-					accumDisplay[i] = Mathf.Lerp(accumDisplay[i], (float)accumulator[i], Time.deltaTime * testRollSpeed);
+					accumDisplay[i] = Mathf.Lerp(accumDisplay[i], accumulator[i], Time.deltaTime * testRollSpeed);
 				}
 			}
 		}
@@ -366,8 +366,8 @@ public class MarchantCalculator : MonoBehaviour {
 			int offset = calculator.getOffset();
 			// Offsets the test window 7 pixels for each carriage step so that it shifts along with
 			// the carriage.
-			int fr = offset * 7;
-			GUILayout.BeginArea(new Rect(8 + fr, 10, 456, 76), "Carriage", "Window");
+			int shiftPixels = offset * 7;
+			GUILayout.BeginArea(new Rect(8 + shiftPixels, 10, 456, 76), "Carriage", "Window");
 
 			GUILayout.Space(4 /*pixels*/);
 			
